@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 using MidaRo.QuadaTor;
-using MidaRo.QuadaTor.IdLibrary;
+using static MidaRo.QuadaTor.IdLibrary;
 
 namespace MidaRo.BribeVan
 {

@@ -33,6 +33,15 @@ namespace MidaRo.BribeVan
         public static string CLASS_NAME = typeof(HelpList).ToString();
         static private Logger logger = LogManager.GetCurrentClassLogger();
 
+        // PageItem's position codes under the names InstrucScreen lays pages out by.
+        public const int nCURRENT_COORD_AND_ADVANC = PageItem.START_COORD;
+        public const int nCURRENT_COORD = PageItem.CUR_COORD;
+        public const int nCENTER_COORD = PageItem.CENTER_COORD;
+        public const int nMARGIN_UP_COORD = PageItem.TOP_INSET;
+        public const int nMARGIN_DOWN_COORD = PageItem.BOTTOM_INSET;
+        public const int nCENTER_TITLE_COORD = PageItem.TITLE;
+        public const int nMARGIN = 10;
+
         // Properties
         public ColorList ColorListValue
         {
@@ -462,11 +471,12 @@ namespace MidaRo.BribeVan
         /// </summary>
         private void SetDerived(SpriteFontList aFontList, TextureList aTextureList)
         {
-            SetColorFont(aFontList);
-
+            // The palette's colours are rebuilt first, since SetColorFont looks the defaults up
+            // in it.
             for (int i = 0; i < mColorList.GetCount(); i++) {
                 mColorList.GetItem(i).Uncompress();
             }
+            SetColorFont(aFontList);
 
             foreach (HelpPage hp in mTheList) {
                 hp.SetDerived(aFontList, aTextureList);

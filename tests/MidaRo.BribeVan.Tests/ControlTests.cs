@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+
+using Microsoft.Xna.Framework;
+
+using MidaRo.QuadaTor;
+using Xunit;
+
+namespace MidaRo.BribeVan.Tests
+{
+    public class ControlTests
+    {
+        static MyImageButton SheetButton(string aName)
+        {
+            var sheet = new SpriteSheetList();
+            sheet.AddItem(new Rectangle(0, 0, 16, 16));
+            sheet.AddItem(new Rectangle(16, 0, 16, 16));
+            return new MyImageButton(aName, Vector2.Zero, Fakes.Texture(), sheet);
+        }
+
+        static SelectBox TenItemBox()
+        {
+            var box = new SelectBox("box", SheetButton("up"), SheetButton("down"), 1, SheetButton("check"),
+                                    Fakes.Font, Color.Black, Color.Gray, new Rectangle(0, 0, 200, 200));
+            for (int i = 0; i < 10; i++)
+                box.AddNewItem("Item" + i, false, true);
+            box.PlacePieces();
+            return box;
+        }
+
+        [Fact]
+        public void SelectBoxScrollsByItsArrowsAndChecksTheClickedEntry()
+        {
+            SelectBox box = TenItemBox();
+            var screen = new BaseScreen();
+            screen.LoadSurfaces(new List<SurfaceItem> { box });
+            int newX, newY;
+
+            // Arrows sit 40 in and 10 from the edges; 16-high frames and 20-high text give
+            // 26-high lines from y=36, four of which fit.
+            Assert.Same(box, screen.GetMouseArea(Fakes.Mouse(41, 175), out newX, out newY));
+            Assert.Equal(SelectBox.DOWNARROW, newX);
+            Assert.Equal(SelectBox.INVALID, box.MouseClick(newX));
+            Assert.True(box.GetItem(0).Rect.X < 0);
+            Assert.Equal(36, box.GetItem(1).Rect.Y);
+
+            screen.GetMouseArea(Fakes.Mouse(41, 11), out newX, out newY);
+            Assert.Equal(SelectBox.UPARROW, newX);
+            box.MouseClick(newX);
+            Assert.Equal(36, box.GetItem(0).Rect.Y);
+            Assert.True(box.GetItem(4).Rect.X < 0);
+
+            // Item 1's check box: 5 in, centred in the line at y=62.
+            screen.GetMouseArea(Fakes.Mouse(6, 68), out newX, out newY);
+            Assert.Equal(1, newX);
+            Assert.Equal(1, box.MouseClick(newX));
+            Assert.True(box.GetItem(1).CheckBox.IsHighlighted);
+            Assert.Equal(SelectBox.INVALID, box.MouseClick(newX));
+        }
+
+        [Fact]
+        public void ImageButtonReadsItsSheetFileUnderXml()
+        {
+            var button = new MyImageButton("ok", new Vector2(30, 40), Fakes.Texture(), "TestSheet.xml");
+
+            Assert.Equal(new Rectangle(30, 40, 16, 16), button.ScreenAreaValue);
+            Assert.Equal(2, button.ImSprite.Sheet.GetCount());
+            button.MoveTo(100, 100);
+            Assert.True(button.LocInButton(115, 115));
+            Assert.False(button.LocInButton(35, 45));
+        }
+    }
+}
