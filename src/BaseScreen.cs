@@ -225,9 +225,7 @@ namespace MidaRo.BribeVan
                 case "DropMenuBar":
                     {
                         DropMenuBar dropmenubar = (DropMenuBar)aCurrentArea;
-                        // For DropMenuBar this calls ClearExisting rather than NewMouseLoc, so a
-                        // move over the bar runs the same call as leaving it.
-                        dropmenubar.ClearExisting(aCurrentX, aCurrentY);
+                        dropmenubar.NewMouseLoc(aCurrentX, aCurrentY);
                     }
                     break;
 

@@ -71,6 +71,7 @@ namespace MidaRo.BribeVan
     /// </summary>
     private Vector2 mULText;
     private SpriteFont mFont;
+    [XmlIgnore]
     public  SpriteFont FontValue
     {
       get

@@ -38,6 +38,7 @@ namespace MidaRo.BribeVan
       //
       //------------------ Public properties ------------------
       //
+      [XmlIgnore]
       public SpriteFont FontValue
       {
          get { return mFont; }

@@ -30,6 +30,7 @@ namespace MidaRo.BribeVan
 
 		#region Access methods
 
+		[XmlIgnore]
 		public Texture2D BorderColor {
 			get {
 				return mBorderColor;
@@ -39,6 +40,7 @@ namespace MidaRo.BribeVan
 			}
 		}
 
+		[XmlIgnore]
 		public Texture2D InnerColor {
 			get {
 				return mInnerColor;
@@ -48,6 +50,7 @@ namespace MidaRo.BribeVan
 			}
 		}
 
+		[XmlIgnore]
 		public Texture2D DisabledColor {
 			get {
 				return mDisabledColor;
@@ -75,6 +78,7 @@ namespace MidaRo.BribeVan
 			}
 		}
 
+		[XmlIgnore]
 		public SpriteFont FontValue {
 			get {
 				return mFont;

@@ -275,8 +275,8 @@ namespace MidaRo.BribeVan
       }
       public void SetDerived(SpriteFontList aFontList, TextureList aTextureList)
       {
-         logger.Debug(CLASS_NAME + "SetDerived: start, Pos='" + mPos + "', aFontList cnt=" + aFontList.GetCount() 
-               + ", aTextureList cnt=" + aTextureList.GetCount() );
+         logger.Debug(CLASS_NAME + "SetDerived: start, Pos='" + mPos + "', aFontList cnt=" + aFontList?.GetCount() 
+               + ", aTextureList cnt=" + aTextureList?.GetCount() );
          
          // Must run first, because after loading from XML only mPos holds the position.
          Uncompress();
@@ -285,6 +285,13 @@ namespace MidaRo.BribeVan
             mFontColor = Microsoft.Xna.Framework.Color.Black;
          else
             mFontColor = Globals.StringToColor(mFColor);
+
+         // Without a font list the font stays unset and the location, which measures the text,
+         // is not worked out; without a texture list the image stays unset.
+         if (aTextureList != null)
+            mImageTx = aTextureList.GetTexture2D(mImage);
+         if (aFontList == null)
+            return;
 
          SpriteFontItem fitem;
          // Font names are built from the size. For 18 it tries "Arial18Bold", then "Arial18", then
@@ -301,7 +308,6 @@ namespace MidaRo.BribeVan
 
          // Needs mFont set above, since it measures the text.
          SetItemLoc(mOver, mDown);
-         mImageTx = aTextureList.GetTexture2D(mImage);
       }
 
       private void Uncompress()

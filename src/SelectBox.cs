@@ -32,6 +32,31 @@ namespace MidaRo.BribeVan
         private Rectangle mInnerRect;
         private List<SelectItem> mTheList;
 
+        public MyImageButton UpArrow
+        {
+            get { return mUpArrow; }
+            set { mUpArrow = value; }
+        }
+
+        public MyImageButton DownArrow
+        {
+            get { return mDownArrow; }
+            set { mDownArrow = value; }
+        }
+
+        public MyImageButton CheckBox
+        {
+            get { return mCheckBox; }
+            set { mCheckBox = value; }
+        }
+
+        public int Step
+        {
+            get { return mStep; }
+            set { mStep = value; }
+        }
+
+        [XmlIgnore]
         public SpriteFont FontValue
         {
             get { return mFont; }

@@ -45,6 +45,7 @@ namespace MidaRo.BribeVan {
             get { return mRect; }
             set { mRect = value; }
         }
+        [XmlIgnore]
         public SpriteFont FontValue {
             get { return mFont; }
             set { mFont = value; }

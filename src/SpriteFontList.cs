@@ -445,6 +445,10 @@ namespace MidaRo.BribeVan
             if (dfltSpriteFont == null && item.SpriteFontValue != null)
                 dfltSpriteFont = item.SpriteFontValue;
             AddItem(item);
+            item = new SpriteFontItem(Content, "Arial10Bold", "Arial", 10, true, dfltSpriteFont);
+            if (dfltSpriteFont == null && item.SpriteFontValue != null)
+                dfltSpriteFont = item.SpriteFontValue;
+            AddItem(item);
             item = new SpriteFontItem(Content, "Arial12", "Arial", 12, false, dfltSpriteFont);
             if (dfltSpriteFont == null && item.SpriteFontValue != null)
                 dfltSpriteFont = item.SpriteFontValue;

@@ -107,6 +107,7 @@ namespace BribeVan
      Returns the "BorderColor" Texture
      </summary>
     */
+    [XmlIgnore]
     public Texture2D BorderColor
     {
       get { return mBorderColor; }
@@ -117,6 +118,7 @@ namespace BribeVan
      Returns the "InnerColor" Texture
      </summary>
     */
+    [XmlIgnore]
     public Texture2D InnerColor
     {
       get { return mInnerColor; }
@@ -127,6 +129,7 @@ namespace BribeVan
      Returns the Font
      </summary>
     */
+    [XmlIgnore]
     public SpriteFont FontValue
     {
       get { return mFont; }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 
 using Microsoft.Xna.Framework;
 
@@ -17,7 +18,7 @@ namespace MidaRo.BribeVan.Tests
             return new MyImageButton(aName, Vector2.Zero, Fakes.Texture(), sheet);
         }
 
-        static SelectBox TenItemBox()
+        internal static SelectBox TenItemBox()
         {
             var box = new SelectBox("box", SheetButton("up"), SheetButton("down"), 1, SheetButton("check"),
                                     Fakes.Font, Color.Black, Color.Gray, new Rectangle(0, 0, 200, 200));
@@ -67,6 +68,51 @@ namespace MidaRo.BribeVan.Tests
             button.MoveTo(100, 100);
             Assert.True(button.LocInButton(115, 115));
             Assert.False(button.LocInButton(35, 45));
+        }
+
+        [Fact]
+        public void ButtonComesBackFromItsFile()
+        {
+            var button = new MyButton("go", new Vector2(10, 20), Fakes.Texture(), Fakes.Texture(), Fakes.Texture(),
+                                      Fakes.Font, Color.Red, Color.Yellow, "Press");
+            button.SetDisabled(true);
+            string file = Path.GetTempFileName();
+
+            Assert.True(button.WriteFile(file));
+            var read = new MyButton();
+            Assert.True(read.ReadFile(file));
+            File.Delete(file);
+
+            Assert.Equal("go", read.NameValue);
+            Assert.Equal("Press", read.Text);
+            Assert.Equal(new Rectangle(10, 20, 70, 30), read.ScreenAreaValue);
+            Assert.Equal(Color.Red, read.TextColor);
+            Assert.True(read.IsDisabled);
+            Assert.Null(read.FontValue);
+        }
+
+        [Fact]
+        public void SelectBoxComesBackFromItsFileWithArrowsAndItems()
+        {
+            SelectBox box = TenItemBox();
+            box.GetItem(2).CheckBox.IsHighlighted = true;
+            string file = Path.GetTempFileName();
+
+            Assert.True(box.WriteFile(file));
+            var read = new SelectBox();
+            Assert.True(read.ReadFile(file));
+            File.Delete(file);
+
+            Assert.Equal(10, read.GetCount());
+            Assert.Equal("Item3", read.GetItem(3).Desc);
+            Assert.True(read.GetItem(2).CheckBox.IsHighlighted);
+            Assert.Equal(2, read.CheckBox.ImSprite.Sheet.GetCount());
+            Assert.Equal(1, read.Step);
+            // The caller sets the font again before laying out and drawing.
+            read.FontValue = Fakes.Font;
+            read.PlacePieces();
+            Assert.Equal(box.GetItem(3).Rect, read.GetItem(3).Rect);
+            Assert.Equal(box.DownArrow.ScreenAreaValue, read.DownArrow.ScreenAreaValue);
         }
     }
 }

@@ -106,5 +106,12 @@ namespace MidaRo.BribeVan.Tests
             Assert.NotNull(screen.GetMouseArea(Fakes.Mouse(101, 101), out newX, out newY));
             Assert.Equal(1, newX);
         }
+
+        [Fact]
+        public void SelfChecksPass()
+        {
+            Assert.True(HelpPage.Tester());
+            Assert.True(HelpList.Tester());
+        }
     }
 }
