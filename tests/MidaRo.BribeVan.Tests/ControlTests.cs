@@ -114,5 +114,29 @@ namespace MidaRo.BribeVan.Tests
             Assert.Equal(box.GetItem(3).Rect, read.GetItem(3).Rect);
             Assert.Equal(box.DownArrow.ScreenAreaValue, read.DownArrow.ScreenAreaValue);
         }
+
+        [Fact]
+        public void ButtonsLightUpUnderTheMouseAndStatusBarCentresItsText()
+        {
+            var play = new MyButton("play", new Vector2(10, 10), null, null, null, Fakes.Font, Color.White, Color.Yellow, "Play");
+            var load = new MyButton("load", new Vector2(10, 60), null, null, null, Fakes.Font, Color.White, Color.Yellow, "Load");
+            load.SetDisabled(true);
+            var status = new StatusBar(null, null, Fakes.Font, Color.Black, "", 600, 800);
+            var screen = new BaseScreen();
+            screen.LoadSurfaces(new List<SurfaceItem> { play, load, status });
+            int x, y;
+
+            SurfaceItem area = screen.GetMouseArea(Fakes.Mouse(15, 15), out x, out y);
+            screen.NewMouseLoc(area, x, y);
+            Assert.True(play.IsHighlighted);
+            screen.ClearExisting(area, x, y);
+            Assert.False(play.IsHighlighted);
+            Assert.False(load.LocInButton(15, 65));
+
+            // One line of text plus 10, across the bottom; text centred and 7 below the top.
+            Assert.Equal(new Rectangle(0, 570, 800, 30), status.ScreenAreaValue);
+            status.SetText("Clicked Play", Color.Red);
+            Assert.Equal(new Vector2(340, 577), status.TextLoc);
+        }
     }
 }
