@@ -48,13 +48,13 @@ namespace MidaRo.BribeVan.Example
             mFonts.InitFonts(Content);
             SpriteFont titleFont = mFonts.GetArialBoldFont(5);
             SpriteFont textFont = mFonts.GetArialBoldFont(3);
-            Texture2D back = MakeTexture(1, 1, (x, y) => new Color(238, 222, 190));
+            Texture2D back = Solid(new Color(238, 222, 190));
 
             mMain = new MainScreen(this, back, titleFont, textFont, mFonts.GetConsolasBoldFont(3));
             mAbout = new AboutScreen(back, "BribeVan Example", "Placeholder art, made in code. Click or press Esc to go back.",
                                      mFonts.GetArialBoldFont(7), textFont, Color.DarkBlue, Color.DarkRed, Color.Black);
             mHelp = new InstrucScreen(back, "Help", titleFont, textFont, Color.DarkBlue, Color.Black,
-                                      MakeTexture(1, 1, (x, y) => Color.White));
+                                      Solid(Color.White));
 
             TextureList textures = new TextureList();
             textures.AddItem("logo", MakeTexture(128, 64, (x, y) => ((x / 16 + y / 16) % 2 == 0) ? Color.DarkGreen : Color.Gold));
@@ -75,6 +75,11 @@ namespace MidaRo.BribeVan.Example
             Texture2D tx = new Texture2D(GraphicsDevice, aWidth, aHeight);
             tx.SetData(data);
             return tx;
+        }
+
+        public Texture2D Solid(Color aColor)
+        {
+            return MakeTexture(1, 1, (x, y) => aColor);
         }
 
         /// <summary>

@@ -23,9 +23,10 @@ namespace MidaRo.BribeVan.Example
             int width = ScreenDimensions.mClientWidth;
             LoadUnder(new Title(aTitleFont, width, 60, "BribeVan example", Color.DarkBlue), aBack);
 
-            Texture2D border = Solid(Color.Black);
-            Texture2D wheat = Solid(Color.Wheat);
-            Texture2D blue = Solid(Color.SteelBlue);
+            Texture2D border = aGame.Solid(Color.Black);
+            Texture2D wheat = aGame.Solid(Color.Wheat);
+            Texture2D blue = aGame.Solid(Color.SteelBlue);
+            Texture2D gray = aGame.Solid(Color.Gray);
 
             mBar = new DropMenuBar("menu", border, wheat, aFont, Color.Black, width);
             DropMenuList file = new DropMenuList(new DropMenuItem("File", "", true));
@@ -40,9 +41,9 @@ namespace MidaRo.BribeVan.Example
             mBar.Propagate();
             mBar.MakeCommandActive("save", false);
 
-            MyButton play = new MyButton("play", new Vector2(100, 160), border, blue, Solid(Color.Gray),
+            MyButton play = new MyButton("play", new Vector2(100, 160), border, blue, gray,
                                          aFont, Color.White, Color.Yellow, "Play");
-            MyButton load = new MyButton("load", new Vector2(100, 230), border, blue, Solid(Color.Gray),
+            MyButton load = new MyButton("load", new Vector2(100, 230), border, blue, gray,
                                          aFont, Color.White, Color.Yellow, "Load game (disabled)");
             load.SetDisabled(true);
 
@@ -63,11 +64,6 @@ namespace MidaRo.BribeVan.Example
 
             // The bar comes last, so its open lists are drawn over the other items.
             LoadSurfaces(new List<SurfaceItem> { play, load, picture, box, mStatus, mBar });
-        }
-
-        private Texture2D Solid(Color aColor)
-        {
-            return mGame.MakeTexture(1, 1, (x, y) => aColor);
         }
 
         private MyImageButton Arrow(bool aUp)
