@@ -168,7 +168,7 @@ namespace MidaRo.BribeVan
       {
          if (this.mTheList == null) 
             return null;
-         if (idx >= this.mTheList.Count)
+         if (idx < 0 || idx >= this.mTheList.Count)
             return null;
          return this.mTheList[idx];
       }
@@ -392,8 +392,8 @@ namespace MidaRo.BribeVan
       {
          try
          {
-            StreamWriter sw = new StreamWriter(fileName);
             String str = this.ToXML();
+            using StreamWriter sw = new StreamWriter(fileName);
             sw.Write(str);
             sw.Close();
          }

@@ -299,16 +299,15 @@ namespace MidaRo.BribeVan
         // Returns true if succesful 
         public bool WriteFile(string fileName)
         {
-            StreamWriter writer;
             string text;
             try {
-                writer = new StreamWriter(fileName);
                 // Compress changes the pages held in memory, not just the written copy, before
                 // they are serialized.
                 for (int i = 0; i < mTheList.Count; i++) {
                     mTheList[i].Compress();
                 }
                 text = ToXML();
+                using StreamWriter writer = new StreamWriter(fileName);
                 writer.Write(text);
                 writer.Close();
             }

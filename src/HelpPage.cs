@@ -214,7 +214,6 @@ namespace MidaRo.BribeVan
     {
       try
       {
-        StreamWriter sw = new StreamWriter(fileName);
         // Every item is compressed before serializing, so the file holds the compressed form. The
         // items in memory stay compressed afterwards.
         for (int i = 0; i < mTheList.Count; i++)
@@ -223,6 +222,7 @@ namespace MidaRo.BribeVan
         }
         // A ToXML failure rethrows, is caught below and turns into a false return.
         string fileData = ToXML();
+        using StreamWriter sw = new StreamWriter(fileName);
         sw.Write(fileData);
         sw.Close();
       }

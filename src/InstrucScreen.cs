@@ -147,6 +147,10 @@ namespace MidaRo.BribeVan
         /// <returns>The index into the array of links that the mouse is over or -1</returns>
         private int MouseInLinks(MouseState aMouseState)
         {
+                // No page is shown before EnterScreen has been given a list with pages.
+                if (mCurHelpPage == null) {
+                    return -1;
+                }
 
                 for (int i=0; i<mCurHelpPage.GetCount(); i++) {
                 

@@ -338,9 +338,9 @@ namespace MidaRo.BribeVan
 		public bool WriteFile (string fileName)
 		{
 			try {
-				System.IO.StreamWriter SW = new System.IO.StreamWriter (fileName);
-
 				string xmlText = ToXML ();
+
+				using System.IO.StreamWriter SW = new System.IO.StreamWriter (fileName);
 				SW.Write (xmlText);
 				SW.Close ();
 			} catch (System.Exception ex) {

@@ -228,14 +228,11 @@ namespace MidaRo.BribeVan
 		// Write this serialized button to a file
     public bool WriteFile(string fileName)
     {
-      StreamWriter xmlFile; // for writing xml file
-
       try
       {
-        // If ToXML or Write throws, the writer is not closed and the file may be left open or
-        // partly written.
-        xmlFile = new StreamWriter(fileName);
+        // The XML is made before the file is opened, so a failure leaves the file as it was.
         string xmlConfigData = ToXML();
+        using StreamWriter xmlFile = new StreamWriter(fileName); // for writing xml file
         xmlFile.Write(xmlConfigData);
         xmlFile.Close();
       }

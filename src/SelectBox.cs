@@ -614,8 +614,8 @@ namespace MidaRo.BribeVan
         {
             try
             {
-                StreamWriter writer = new StreamWriter(fileName);
                 string sw = ToXML();
+                using StreamWriter writer = new StreamWriter(fileName);
                 writer.Write(sw);
                 writer.Close();
             }

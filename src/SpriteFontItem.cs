@@ -43,24 +43,20 @@ namespace MidaRo.BribeVan {
 
         // Public Properties:
 
-        [System.Xml.Serialization.XmlIgnore]
         public string FontName {
             get { return mFontName; }
             set { mFontName = value; }
         }
 
-        [System.Xml.Serialization.XmlIgnore]
         public string ContentName {
             get { return mContentName; }
             set { mContentName = value; }
         }
 
-        [System.Xml.Serialization.XmlIgnore]
         public int SizeValue {
             get { return mSize; }
             set { mSize = value; }
         }
-        [System.Xml.Serialization.XmlIgnore]
         public bool IsBold {
             get { return mIsBold; }
             set { mIsBold = value; }

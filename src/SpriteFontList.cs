@@ -328,12 +328,12 @@ namespace MidaRo.BribeVan
         {
             try
             {
-                // StreamWriter opened by path overwrites any existing file at that path and writes
-                // UTF-8.
-                StreamWriter sw = new StreamWriter(fileName);
-
                 // Get the XML for this object.
                 string str = ToXML();
+
+                // StreamWriter opened by path overwrites any existing file at that path and writes
+                // UTF-8.
+                using StreamWriter sw = new StreamWriter(fileName);
 
                 // Write it to the specified file
                 sw.Write(str);

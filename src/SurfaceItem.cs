@@ -178,8 +178,9 @@ namespace MidaRo.BribeVan
         {
             try
             {
-                StreamWriter sw = new StreamWriter(fileName);
-                sw.Write(ToXML());
+                string xml = ToXML();
+                using StreamWriter sw = new StreamWriter(fileName);
+                sw.Write(xml);
 
                 sw.Close();
             }
@@ -311,9 +312,8 @@ namespace MidaRo.BribeVan
             {
                 string msg;
 
-                // Each item is logged one level shallower than the list. ONE_DEEP and TWO_DEEP
-                // give identical item text, because an item treats every depth other than
-                // CHILDLESS alike.
+                // Each item is logged one level shallower than the list. An item treats every
+                // depth other than CHILDLESS alike but for the depth named in its header.
                 switch (aDepth)
                 {
                     case IdLibrary.LogDocDepth.THIS_ONLY:
@@ -328,7 +328,7 @@ namespace MidaRo.BribeVan
 
                     case IdLibrary.LogDocDepth.TWO_DEEP:
                         msg = aList[i].LogitDetailToString(aLevel, aIndent + "    ", "[" + i + "]:",
-                                                           aDepth);
+                                                           IdLibrary.LogDocDepth.ONE_DEEP);
                         break;
 
                     // An unrecognised depth still writes one line per item.

@@ -19,7 +19,7 @@ namespace MidaRo.BribeVan
             NONE,
         }
 
-        public static string CLASS_NAME = typeof(BaseScreen).Name;
+        public static string CLASS_NAME = typeof(Title).Name;
 
         protected static Logger logger = LogManager.GetCurrentClassLogger();
 

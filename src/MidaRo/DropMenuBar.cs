@@ -530,8 +530,8 @@ namespace BribeVan
     {
       try
       {
-        StreamWriter sw = new StreamWriter( fileName );
         String xmlStr = ToXML();
+        using StreamWriter sw = new StreamWriter( fileName );
         sw.Write( xmlStr );
         sw.Close();
       }

@@ -32,5 +32,18 @@ namespace MidaRo.BribeVan.Tests
             for (int step = 0; step < 8; step++)
                 Assert.NotNull(fonts.GetArialBoldFont(step));
         }
+
+        [Fact]
+        public void FontItemKeepsItsSettingsThroughXml()
+        {
+            var item = new SpriteFontItem(null, "Consolas14Bold", "Consolas", 14, true, null);
+
+            SpriteFontItem read = item.FromXML(item.ToXML());
+
+            Assert.Equal("Consolas", read.FontName);
+            Assert.Equal("Consolas14Bold", read.ContentName);
+            Assert.Equal(14, read.SizeValue);
+            Assert.True(read.IsBold);
+        }
     }
 }

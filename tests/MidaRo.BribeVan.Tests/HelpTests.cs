@@ -84,6 +84,9 @@ namespace MidaRo.BribeVan.Tests
                 Item(PageItem.TITLE, PageItem.TITLE, "", "black", "Help Two"),
                 Item(100, 100, "one", "blue", "Back")));
             var screen = new Screen();
+            int newX, newY;
+            // Before any page is shown the mouse is over no link.
+            Assert.Null(screen.GetMouseArea(Fakes.Mouse(1, 1), out newX, out newY));
             screen.EnterScreen(WriteAndRead(list, new TextureList()));
             Assert.Equal("Help One", screen.TitleText);
 
@@ -91,7 +94,6 @@ namespace MidaRo.BribeVan.Tests
             // Text is 10 a character and 20 high; "strt" moves 30 down from 100 on a new line.
             int[,] where = { { 0, 0 }, { (w - 80) / 2, 130 }, { 40, 200 }, { 40, 230 },
                              { 20, 10 }, { w - 60 - 20, h - 20 - 10 } };
-            int newX, newY;
             for (int i = 1; i < 6; i++)
             {
                 SurfaceItem area = screen.GetMouseArea(Fakes.Mouse(where[i, 0] + 1, where[i, 1] + 1), out newX, out newY);
