@@ -10,9 +10,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using NLog;
 
-namespace MidaRo
-{
-namespace BribeVan
+namespace MidaRo.BribeVan
 {
   /**
    <summary>
@@ -792,5 +790,4 @@ namespace BribeVan
 
     #endregion operational functions
   }
-}
 }
