@@ -13,10 +13,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 using MidaRo.QuadaTor;
 
-using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
