@@ -259,7 +259,7 @@ namespace MidaRo.BribeVan
                 xw.Formatting = Formatting.Indented;
                 xw.Indentation = 2;
                 s.Serialize(xw, this);
-                ms = ((MemoryStream)((XmlTextWriter)xw).BaseStream);
+                ms = (MemoryStream)xw.BaseStream;
                 string result = UTF8ByteArrayToString(ms.ToArray());
                 return result;
             }
@@ -290,7 +290,7 @@ namespace MidaRo.BribeVan
                 }
                 catch (Exception e) {
                     logger.Error("HelpList.FromXML: Got exception '" + e + "'");
-                    throw new System.Exception("HelpList_FromXML", (Exception)e);
+                    throw new System.Exception("HelpList_FromXML", e);
                 }
             }
             return result;

@@ -353,7 +353,7 @@ namespace MidaRo.BribeVan
             int width;
             // A missing or zero-width texture centres a width of 0, which gives the middle of the
             // client area.
-            if ((object)aValue == null || aValue.Width < 1) {
+            if (aValue == null || aValue.Width < 1) {
                 width = 0;
             }
             else {

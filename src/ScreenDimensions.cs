@@ -88,8 +88,8 @@ namespace MidaRo.BribeVan
         /// </summary>
         static public Point PercentToClient(int aXPercent, int aYPercent)
         {
-            return new Point((int)(((double)aXPercent / (double)100) * (double)mClientArea.Width),
-                             (int)(((double)aYPercent / (double)100) * (double)mClientArea.Height));
+            return new Point((int)(aXPercent / 100.0 * mClientArea.Width),
+                             (int)(aYPercent / 100.0 * mClientArea.Height));
         }
     }
 }
