@@ -34,7 +34,7 @@ namespace MidaRo.BribeVan
         static private Logger logger = LogManager.GetCurrentClassLogger();
 
         // PageItem's position codes under the names InstrucScreen lays pages out by.
-        public const int nCURRENT_COORD_AND_ADVANC = PageItem.START_COORD;
+        public const int nCURRENT_COORD_AND_ADVANCE = PageItem.START_COORD;
         public const int nCURRENT_COORD = PageItem.CUR_COORD;
         public const int nCENTER_COORD = PageItem.CENTER_COORD;
         public const int nMARGIN_UP_COORD = PageItem.TOP_INSET;
@@ -179,21 +179,19 @@ namespace MidaRo.BribeVan
         // Overrides Object.ToString()        
         public override string ToString()
         {
-            string sameCnt = "null";
+            string pageCnt = "null";
             string colCnt = "null";
             string result;
 
             if (mTheList != null) {
-                int cnt = mTheList.Count();
-                sameCnt = cnt.ToString();
+                pageCnt = mTheList.Count().ToString();
             }
             if (mColorList != null) {
-                int colCnt1 = mColorList.GetCount();
-                colCnt = colCnt1.ToString();
+                colCnt = mColorList.GetCount().ToString();
             }
 
 
-            result = "HelpList cnt=" + sameCnt + ", ColorList cnt=" + colCnt +
+            result = "HelpList cnt=" + pageCnt + ", ColorList cnt=" + colCnt +
               ", DeftBackColor='" + mDeftBackColor + "', DeftTextColor='" + mDeftTextColor + "', DeftFontSize="
               + mDeftFontSize + ", CurIdx=" + mCurIdx;
             return result;

@@ -272,7 +272,7 @@ namespace MidaRo.BribeVan
             case HelpList.nCURRENT_COORD:
                 aPi.Down = aCurDown;
                 break;
-            case HelpList.nCURRENT_COORD_AND_ADVANC:
+            case HelpList.nCURRENT_COORD_AND_ADVANCE:
                 // Advance-then-place: the cursor moves 30 pixels first and the item sits on the
                 // new line. With a cursor of 100, the item goes to 130 and the cursor becomes 130.
                 aPi.Down = aCurDown + 30;
@@ -319,7 +319,7 @@ namespace MidaRo.BribeVan
             case HelpList.nCURRENT_COORD:
                 aPi.Over = aCurOver;
                 break;
-            case HelpList.nCURRENT_COORD_AND_ADVANC:
+            case HelpList.nCURRENT_COORD_AND_ADVANCE:
                 // A new line returns to column 0, not to the starting column of 100.
                 aPi.Over = 0;
                 aCurOver = aPi.Over;
