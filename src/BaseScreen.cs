@@ -156,15 +156,15 @@ namespace MidaRo.BribeVan
             {
                 case "MyButton":
                     {
-                        MyButton MyButton = (MyButton)aCurrentArea;
-                        MyButton.ClearExisting(aCurrentX, aCurrentY);
+                        MyButton button = (MyButton)aCurrentArea;
+                        button.ClearExisting(aCurrentX, aCurrentY);
                     }
                     break;
 
                 case "MyImageButton":
                     {
-                        MyImageButton MyImageButton = (MyImageButton)aCurrentArea;
-                        MyImageButton.ClearExisting(aCurrentX, aCurrentY);
+                        MyImageButton button = (MyImageButton)aCurrentArea;
+                        button.ClearExisting(aCurrentX, aCurrentY);
                     }
                     break;
 
@@ -203,15 +203,15 @@ namespace MidaRo.BribeVan
             {
                 case "MyButton":
                     {
-                        MyButton MyButton = (MyButton)aCurrentArea;
-                        MyButton.NewMouseLoc(aCurrentX);
+                        MyButton button = (MyButton)aCurrentArea;
+                        button.NewMouseLoc(aCurrentX);
                     }
                     break;
 
                 case "MyImageButton":
                     {
-                        MyImageButton MyImageButton = (MyImageButton)aCurrentArea;
-                        MyImageButton.NewMouseLoc(aCurrentX);
+                        MyImageButton button = (MyImageButton)aCurrentArea;
+                        button.NewMouseLoc(aCurrentX);
                     }
                     break;
 

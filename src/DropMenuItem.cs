@@ -200,11 +200,11 @@ namespace MidaRo.BribeVan
         XmlSerializer serial = new XmlSerializer(typeof(DropMenuItem));
 
         // Because a StringWriter is used, the XML declaration names utf-16 rather than utf-8.
-        StringWriter untf8 = new StringWriter();
+        StringWriter writer = new StringWriter();
 
-        serial.Serialize(untf8, this);
+        serial.Serialize(writer, this);
 
-        return untf8.ToString();
+        return writer.ToString();
       }
       catch (Exception e)
       {
@@ -292,14 +292,14 @@ namespace MidaRo.BribeVan
 
     public void Draw(GameTime gameTime, SpriteBatch aSpriteBatch)
     {
-      Color aClr = mTextColor;
+      Color clr = mTextColor;
 
       // An inactive item is always drawn gray, whatever TextColor holds.
       if (!mIsActive)
-        aClr = Color.Gray;
+        clr = Color.Gray;
 
       // A font must be set first, through a Propagate call or FontValue.
-      aSpriteBatch.DrawString(mFont, mDesc, mULText, aClr);
+      aSpriteBatch.DrawString(mFont, mDesc, mULText, clr);
     }
 
     /// <summary>

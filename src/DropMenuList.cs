@@ -458,7 +458,7 @@ namespace MidaRo.BribeVan
 
          // Starts below any real width so the first item always sets it. With no items it is never
          // used.
-         int aMaxWidth = -1;
+         int maxWidth = -1;
 
          // aStartPos is a copy, so moving it down here does not change the caller's value.
          // Example: a bar 30 high with items 20 and 25 high puts the item tops at 30 and 50.
@@ -472,8 +472,8 @@ namespace MidaRo.BribeVan
             item.PropagateItem(aBarBox, aStartPos, aFont, aTextColor);
 
             aStartPos.Y += item.Rect.Height;
-            if (item.Rect.Width > aMaxWidth)
-               aMaxWidth = item.Rect.Width;
+            if (item.Rect.Width > maxWidth)
+               maxWidth = item.Rect.Width;
          }
 
          // Every item must be widened to the widest before mListRect takes its width from item 0
@@ -481,7 +481,7 @@ namespace MidaRo.BribeVan
          for (int i = 0; i < this.mTheList.Count; i++)
          {
             DropMenuItem item = this.mTheList[i];
-            item.SetWidth(aMaxWidth);
+            item.SetWidth(maxWidth);
          }
 
          //-----------------------
@@ -490,15 +490,15 @@ namespace MidaRo.BribeVan
          // Dimensions of where the expanded list begins
          if (this.mTheList != null && this.mTheList.Count > 0)
          {
-            int aX = this.mTheList[0].Rect.X;
-            int aY = this.mTheList[0].Rect.Y;
-            int aW = this.mTheList[0].Rect.Width;
+            int x = this.mTheList[0].Rect.X;
+            int y = this.mTheList[0].Rect.Y;
+            int w = this.mTheList[0].Rect.Width;
             // Continuing the example, the last item ends at 75, so the list rectangle starts at 30
             // and is 45 high.
-            int aBotY = this.mTheList[this.mTheList.Count - 1].Rect.Y
+            int botY = this.mTheList[this.mTheList.Count - 1].Rect.Y
                           + this.mTheList[this.mTheList.Count - 1].Rect.Height;
-            int aH = aBotY - aY;
-            this.mListRect = new Rectangle(aX, aY, aW, aH);
+            int h = botY - y;
+            this.mListRect = new Rectangle(x, y, w, h);
          }
          else
             this.mListRect = new Rectangle(0, 0, 0, 0);
@@ -634,9 +634,9 @@ namespace MidaRo.BribeVan
 
          // The fill is inset 2 pixels on each side so a 2-pixel border of mBorderColor shows. A
          // 100x45 list gives a 96x41 fill at (+2,+2).
-         Rectangle aInnrR = new Rectangle(this.mListRect.X + 2, this.mListRect.Y + 2, this.mListRect.Width - 4,
+         Rectangle innerRect = new Rectangle(this.mListRect.X + 2, this.mListRect.Y + 2, this.mListRect.Width - 4,
                this.mListRect.Height - 4);
-         aSpriteBatch.Draw(this.mInnerColor, aInnrR, aInnrR, Microsoft.Xna.Framework.Color.White);
+         aSpriteBatch.Draw(this.mInnerColor, innerRect, innerRect, Microsoft.Xna.Framework.Color.White);
          if (this.mTheList != null)
          {
             for (int i = 0; i < this.mTheList.Count; i++)

@@ -166,7 +166,7 @@ namespace MidaRo.BribeVan
 
 		#endregion Constructors
 
-		#region Helper funcitons
+		#region Helper functions
 
 		private void CalcBorderBox ()
 		{
@@ -243,37 +243,37 @@ namespace MidaRo.BribeVan
 
 		public override string ToString ()
 		{
-			string Description = "(null)";
+			string borderDesc = "(null)";
 			if (mBorderColor != null) {
-				Description = "(set)";
+				borderDesc = "(set)";
 			}
-			string Desc1 = "(null)";
+			string innerDesc = "(null)";
 			if (mInnerColor != null) {
-				Desc1 = "(set)";
+				innerDesc = "(set)";
 			}
-			string Description2 = "MyButton: Loc=" + mLoc + ", mBorderColor=" + Description + ", mInnerColor=" + Desc1
+			string desc = "MyButton: Loc=" + mLoc + ", mBorderColor=" + borderDesc + ", mInnerColor=" + innerDesc
 							+ ", mFont=" + mFont + ", mTextColor=" + mTextColor + "\r\n";
-			Description2 += "mName='" + mName + "', ScreenArea=[" + mScreenArea + "], mText='" + mText +
+			desc += "mName='" + mName + "', ScreenArea=[" + mScreenArea + "], mText='" + mText +
 							"', DerivedType='" + GetDerivedType () + "'\r\n";
-			Description2 += "End of MyButton";
-			return (Description2);
+			desc += "End of MyButton";
+			return (desc);
 		}
 
 		public void Logit (string indent, string hdr, LogLevel lvl)
 		{
-			string desc = "(null)";
+			string borderDesc = "(null)";
 			if (mBorderColor != null) {
-				desc = "(set)";
+				borderDesc = "(set)";
 			}
-			string desc1 = "(null)";
+			string innerDesc = "(null)";
 			if (mInnerColor != null) {
-				desc1 = "(set)";
+				innerDesc = "(set)";
 			}
-			string desc2 = "(null)";
+			string fontDesc = "(null)";
 			if (mFont != null) {
-				desc2 = "(set)";
+				fontDesc = "(set)";
 			}
-			logger.Log (lvl, indent + hdr + " MyButton: Loc=" + mLoc + ", BorderColor=" + desc + ", InnerColor=" + desc1 + ", Font=" + desc2);
+			logger.Log (lvl, indent + hdr + " MyButton: Loc=" + mLoc + ", BorderColor=" + borderDesc + ", InnerColor=" + innerDesc + ", Font=" + fontDesc);
 			logger.Log (lvl, indent + "  TextColor=" + mTextColor + ", HighColor=" + mHighlightColor + ", IsHigh=" + mIsHighlighted +
 							", IsDisabled=" + mIsDisabled);
 			logger.Log (lvl, indent + "  [ScreenArea=" + mScreenArea + "], Name='" + mName + "', DerivedType='" + GetDerivedType () + "', Text='" + mText + "'");
@@ -282,11 +282,11 @@ namespace MidaRo.BribeVan
 
 		public void LogitL (string indent, string hdr, LogLevel lvl)
 		{
-			string desc = "(null)";
+			string borderDesc = "(null)";
 			if (mBorderColor != null) {
-				desc = "(set)";
+				borderDesc = "(set)";
 			}
-			logger.Log (lvl, indent + hdr + " MyButton: Loc=" + mLoc + ", BorderColor=" + desc +
+			logger.Log (lvl, indent + hdr + " MyButton: Loc=" + mLoc + ", BorderColor=" + borderDesc +
 							", TextColor=" + mTextColor + ", Text='" + mText + "', ScreenArea=[" + mScreenArea + "]");
 		}
 

@@ -129,12 +129,12 @@ namespace MidaRo.BribeVan
 	  {
 	    string imsp = "(null)";
 			string tx = "Tx null";
-			string shhet = "Sheet null";
+			string sheet = "Sheet null";
       if (mImSprite != null) 
 			{
 				if (mImSprite.Tx != null) tx = "Tx set";
-				if (mImSprite.Sheet != null) shhet = "Sheet cnt=" + mImSprite.Sheet.GetCount();
-        imsp = mImSprite.ScreenArea.ToString() + "," + tx + "," + shhet;
+				if (mImSprite.Sheet != null) sheet = "Sheet cnt=" + mImSprite.Sheet.GetCount();
+        imsp = mImSprite.ScreenArea.ToString() + "," + tx + "," + sheet;
       }
       string str = "MyImageButton: ImSprite=[" + imsp + "]" + ", IsHighlighted=" +
         mIsHighlighted + ", Name='" + mName + "'";
@@ -168,18 +168,18 @@ namespace MidaRo.BribeVan
     {
       try
       {
-        MemoryStream stream1 = new MemoryStream();
+        MemoryStream stream = new MemoryStream();
         XmlSerializer xSerial = new XmlSerializer(typeof(MyImageButton));
 
         // Need indentation, therefore use an indenting writer
-        XmlTextWriter writer = new XmlTextWriter(stream1, Encoding.UTF8);
+        XmlTextWriter writer = new XmlTextWriter(stream, Encoding.UTF8);
         writer.Formatting = System.Xml.Formatting.Indented;
         writer.Indentation = 2;
         xSerial.Serialize(writer, this);
         // Read the bytes back through the writer's stream; the text is produced from the whole
         // buffer, so the result includes any byte-order mark the UTF8 writer put first.
-        stream1 = (MemoryStream) (writer.BaseStream);
-        string str = MyImageButton.UTF8ByteArrayToString(stream1.ToArray());
+        stream = (MemoryStream) (writer.BaseStream);
+        string str = MyImageButton.UTF8ByteArrayToString(stream.ToArray());
         return str;
       }
       catch (Exception e) 

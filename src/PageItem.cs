@@ -345,12 +345,12 @@ namespace MidaRo.BribeVan
          Vector2 size = mFont.MeasureString(mText);
          mItemRect = new Rectangle((int)mItemLoc.X, (int)mItemLoc.Y, (int)size.X, (int)size.Y+4);
          // Underline for link area. Thicker underline in the 1080p version
-         int aUnderLn = 2;
+         int underLn = 2;
          if (ScreenDimensions.mClientHeight > 1000)
-            aUnderLn = 3;
+            underLn = 3;
          // Example: location (100,200) with text measuring 80x20 gives ItemRect (100,200,80,24)
          // and an underline at (100,220,80,2).
-         mLinkRect = new Rectangle(mItemRect.X, mItemRect.Y + mItemRect.Height - 4, mItemRect.Width, aUnderLn);
+         mLinkRect = new Rectangle(mItemRect.X, mItemRect.Y + mItemRect.Height - 4, mItemRect.Width, underLn);
       }
 
       // Translate the In coordinate to the In-Mem coordinate

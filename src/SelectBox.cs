@@ -146,10 +146,10 @@ namespace MidaRo.BribeVan
             }
 
             btnX = btnW + mScreenArea.X;
-            int idx = mScreenArea.Y + mScreenArea.Height;
+            int bottomY = mScreenArea.Y + mScreenArea.Height;
             // The down arrow's top is placed 10 pixels above the bottom edge, less its own height,
             // mirroring the 10-pixel offset of the up arrow from the top.
-            btnY = idx - 10 - mDownArrow.ImSprite.ScreenArea.Height;
+            btnY = bottomY - 10 - mDownArrow.ImSprite.ScreenArea.Height;
 
             mDownArrow.MoveTo(btnX, btnY);
 
@@ -157,7 +157,7 @@ namespace MidaRo.BribeVan
             // down to 20 above the down arrow's height. For a box at Y=100, height 300, with
             // 16-pixel arrows, the inner rect runs from 136 to 364, so it is 228 tall.
             int ry = (mScreenArea.Y + 20 + mUpArrow.ImSprite.ScreenArea.Height);
-            int ry2 = (idx - 20 - mDownArrow.ImSprite.ScreenArea.Height);
+            int ry2 = (bottomY - 20 - mDownArrow.ImSprite.ScreenArea.Height);
             mInnerRect = new Rectangle(mScreenArea.X, ry, mScreenArea.Width, (ry2 - ry));
 
             SetAllItemRect();
@@ -614,9 +614,9 @@ namespace MidaRo.BribeVan
         {
             try
             {
-                string sw = ToXML();
+                string xml = ToXML();
                 using StreamWriter writer = new StreamWriter(fileName);
-                writer.Write(sw);
+                writer.Write(xml);
                 writer.Close();
             }
             catch (Exception e)

@@ -212,31 +212,31 @@ namespace MidaRo.BribeVan {
         //
 
         public override string ToString() {
-            string ss = "(null)";
-            if(mFont != null) { ss = "(set)"; }
-            string ss3 = "(null)";
+            string fontDesc = "(null)";
+            if(mFont != null) { fontDesc = "(set)"; }
+            string checkBoxDesc = "(null)";
             if(mCheckBox != null) {
-                ss3 = mCheckBox.ToString();
+                checkBoxDesc = mCheckBox.ToString();
             }
             return "Desc='" + mDesc + "'"
-                + ", CheckBox='" + ss3  + "'"
+                + ", CheckBox='" + checkBoxDesc  + "'"
                 + ", Rect=" + mRect
-                + ", Font=" + ss
+                + ", Font=" + fontDesc
                 + ", TextColor=" + mTextColor
                 ;
         }
 
         public void Logit(string indent, string hdr, NLog.LogLevel lvl ) {
-            string ss = "(null)";
-            if(mFont != null) { ss = "(set)"; }
-            string ss3 = "(null)";
+            string fontDesc = "(null)";
+            if(mFont != null) { fontDesc = "(set)"; }
+            string checkBoxDesc = "(null)";
             if(mCheckBox != null) {
-                ss3 = mCheckBox.ToString();
+                checkBoxDesc = mCheckBox.ToString();
             }
             logger.Log(lvl, indent + hdr + " Desc='" + mDesc + "'"
-                + ", CheckBox='" + ss3 + "'"
+                + ", CheckBox='" + checkBoxDesc + "'"
                 + ", Rect=" + mRect
-                + ", Font=" + ss
+                + ", Font=" + fontDesc
                 );
             // The second line adds ULText, which ToString leaves out.
             logger.Log(lvl, indent + "  TextColor=" + mTextColor
@@ -244,12 +244,12 @@ namespace MidaRo.BribeVan {
                 );
         }
         public void LogitL(string indent, string hdr, NLog.LogLevel lvl ) {
-            string ss3 = "(null)";
+            string checkBoxDesc = "(null)";
             if(mCheckBox != null) {
-                ss3 = mCheckBox.ToString();
+                checkBoxDesc = mCheckBox.ToString();
             }
             logger.Log(lvl, indent + hdr + " Desc='" + mDesc + "'"
-                + ", CheckBox='" + ss3 + "'"
+                + ", CheckBox='" + checkBoxDesc + "'"
                 );
         }
 
