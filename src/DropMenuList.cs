@@ -538,7 +538,7 @@ namespace MidaRo.BribeVan
          // only while the list is expanded, and the first match in list order wins.
          if (this.mHeader.MouseInRect(aMouseState))
          {
-            newY = -2;
+            newY = DropMenuBar.HEADER;
             return ;
          }
          // Check items
@@ -553,7 +553,7 @@ namespace MidaRo.BribeVan
                }
             }
          }
-         newY = -1;
+         newY = DropMenuBar.INVALID;
          return ;
       }
 		
@@ -564,7 +564,7 @@ namespace MidaRo.BribeVan
          // only the header, and any other value only that item, which must be a valid index into
          // mTheList.
          this.mIsExpanded = false;  // Basically, hide the dropdown list
-         if (aCurrentY == -1)
+         if (aCurrentY == DropMenuBar.INVALID)
          {
             // If sitting on top of the normal area, clear mouseover on everyone
             if (this.mHeader != null)
@@ -580,7 +580,7 @@ namespace MidaRo.BribeVan
          }
 
          // Clear mouse over text color
-         if (aCurrentY == -2)
+         if (aCurrentY == DropMenuBar.HEADER)
          {
             if (this.mHeader != null)
                this.mHeader.TextColor = this.mTextColor;
@@ -598,13 +598,13 @@ namespace MidaRo.BribeVan
          // -1 leaves expansion and colours untouched. ClearExisting collapses and this re-expands,
          // so calling them in that order keeps the list open while the mouse stays over the header
          // or an item.
-         if (aCurrentY == -1)   // No new location, return 
+         if (aCurrentY == DropMenuBar.INVALID)   // No new location, return 
             return;
  
          this.mIsExpanded = true;	// Show the dropdown list
 
          // Mouse Position text color to show it's over this location
-         if (aCurrentY == -2)
+         if (aCurrentY == DropMenuBar.HEADER)
          {
             if (this.mHeader != null)
                this.mHeader.TextColor = Color.Green; 

@@ -224,8 +224,8 @@ namespace MidaRo.BribeVan
       {
          // The defaults give Pos "strt:strt". Font and texture stay unset, so SetDerived must run
          // before Draw or SetItemLoc.
-         mOver = -1;
-         mDown = -1;
+         mOver = START_COORD;
+         mDown = START_COORD;
          mLink = "";
          mFontSize = 18;
          mFColor = "black";
@@ -371,8 +371,7 @@ namespace MidaRo.BribeVan
            return TITLE;	
          try
          {
-            int retv = int.Parse(aCoord);
-            return retv;
+            return int.Parse(aCoord);
          }
          catch (Exception)
          {

@@ -357,15 +357,14 @@ namespace MidaRo.BribeVan {
             
             // Needs a non-null mFont for the text and a SpriteBatch already between Begin and End.
             // The label is drawn after the checkbox.
-            Color tColor = mTextColor;
-            
+
             // Draw CheckBox
             if( mCheckBox != null ) {
                 mCheckBox.Draw(gameTime, aSpriteBatch);
             }
 
             // Draw mDesc Text
-            aSpriteBatch.DrawString(mFont, mDesc, mULText, tColor);
+            aSpriteBatch.DrawString(mFont, mDesc, mULText, mTextColor);
 
         }
         // {end Draw}
