@@ -217,7 +217,7 @@ namespace MidaRo.BribeVan
     // Create DropMenuItem from serialized data in xml string
     public DropMenuItem FromXML(string xml)
     {
-      DropMenuItem aDropMenuItem = null;
+      DropMenuItem item = null;
 
       if (xml != null && xml.Length > 0)
       {
@@ -225,7 +225,7 @@ namespace MidaRo.BribeVan
         {
           XmlSerializer serial = new XmlSerializer(typeof(DropMenuItem));
 
-          aDropMenuItem = (DropMenuItem)serial.Deserialize(new StringReader(xml));
+          item = (DropMenuItem)serial.Deserialize(new StringReader(xml));
         }
         catch (Exception e)
         {
@@ -234,7 +234,7 @@ namespace MidaRo.BribeVan
         }
       }
 
-      return aDropMenuItem;
+      return item;
     }
 
     /// <summary>

@@ -70,9 +70,9 @@ namespace MidaRo.BribeVan
       Reset();
     }
 
-    public HelpPage(HelpPage aList)
+    public HelpPage(HelpPage aPage)
     {
-      Set(aList);
+      Set(aPage);
     }
 
     public void AddItem(PageItem item)
@@ -187,7 +187,7 @@ namespace MidaRo.BribeVan
     public HelpPage FromXML(string xml)
     {
       // This does not change this instance. A null or empty string returns null without parsing.
-      HelpPage aHelpPage = null;
+      HelpPage page = null;
 
       if (xml != null && xml.Length > 0)
       {
@@ -195,7 +195,7 @@ namespace MidaRo.BribeVan
         {
           XmlSerializer serial = new XmlSerializer(typeof(HelpPage));
 
-          aHelpPage = (HelpPage)serial.Deserialize(new StringReader(xml));
+          page = (HelpPage)serial.Deserialize(new StringReader(xml));
         }
         catch (Exception e)
         {
@@ -204,7 +204,7 @@ namespace MidaRo.BribeVan
         }
       }
 
-      return aHelpPage;
+      return page;
     }
 
 

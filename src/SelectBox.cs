@@ -239,9 +239,9 @@ namespace MidaRo.BribeVan
 
         /// ---------------------------------------------------------------------
         /// ---------------------------------------------------------------------
-        public SelectBox(SelectBox aBar)
+        public SelectBox(SelectBox aBox)
         {
-            Set(aBar);
+            Set(aBox);
         }
 
         public static string CLASS_NAME = typeof(SelectBox).Name;
